@@ -1,0 +1,8 @@
+namespace dorlaro.services
+{
+	public interface IMessage
+	{
+        void LongAlert(string message);
+        void ShortAlert(string message);
+    }
+}
