@@ -6,7 +6,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using dorlaro.apiclient;
 using dorlaro.models;
-using dorlaro.apiclient.entities;
 using dorlaro.Helpers;
 using dorlaro.services;
 using dorlaro.res;
@@ -60,7 +59,7 @@ namespace dorlaro
         {
 
             InitializeComponent();
-
+            Connectivity.ConnectivityChanged += Current_ConnectivityChanged;
             // This must come before Resume(true), because Resume reads the configuration and
             // builds the first page.
             Settings.LastConfiguration = null;//forzo relettura dell'app config
@@ -109,7 +108,9 @@ namespace dorlaro
 
         public void Current_ConnectivityChanged(object sender, ConnectivityChangedEventArgs e)
         {
-            var currPage = MainPage as PwContentPage;
+            var detail = (MainPage as FlyoutPage)?.Detail;
+            var currPage = ((detail as NavigationPage)?.CurrentPage ?? detail) as PwContentPage;
+            currPage?.ConnectivityChanged(e);
         }
 
         internal void DoSearch(string search)

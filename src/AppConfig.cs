@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
-using dorlaro.apiclient.entities;
 using dorlaro.Helpers;
 using dorlaro.services;
 using Xamarin.Forms;

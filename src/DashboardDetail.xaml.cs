@@ -13,7 +13,7 @@ namespace dorlaro
 {
 
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class DashboardDetail : PwContentPage
+    public partial class DashboardDetail : PwContentPage, ISwipeCallBack
     {
         bool _DbrdInitialized;
         BorderedBottomLabel _LabelStore;
@@ -102,6 +102,7 @@ namespace dorlaro
             gridDashboard.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
 
             layout = new ScrollView() { Orientation = ScrollOrientation.Vertical, Padding = 0, Margin = 0 };
+            new SwipeListener(stackView, this);
             int num2 = 0;
             if (_StoreList.Count > 0)
             {

@@ -8,7 +8,6 @@ namespace dorlaro
     using dorlaro.apiclient;
     using dorlaro.services;
     using dorlaro.res;
-    using dorlaro.code.Events;
     using Xamarin.Forms.Xaml;
     using System.Threading;
     using System.Text.RegularExpressions;

@@ -1,5 +1,5 @@
 using dorlaro.models;
-using dorlaro.models.Appearence.OffCanvas;
+using static dorlaro.models.Appearence.OffCanvas;
 using dorlaro.res;
 using System;
 using System.Collections.Generic;
@@ -15,7 +15,7 @@ using Xamarin.Forms.Xaml;
 namespace dorlaro {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StartAppPageMaster: ContentPage {
-        public ListView ListView;
+        public Xamarin.Forms.ListView ListView;
         private Action<StartAppPageMenuItem> ItemSelected;
         public ObservableCollection<StartAppPageMenuItemPair> MenuItemsPair {
             get { 
@@ -101,12 +101,12 @@ namespace dorlaro {
             ShowMode showMode = AppSettings.GetConfiguration().appearence.offcanvas.showModeType;
             switch (showMode) {
                 case ShowMode.List:
-                    this.ListView.SetBinding(ItemsView<Cell>.ItemsSourceProperty, "MenuItems");
+                    this.ListView.SetBinding(ItemsView<Xamarin.Forms.Cell>.ItemsSourceProperty, "MenuItems");
                     ListView.ItemTemplate = new DataTemplate(() => new components.OffCanvasList());
                     ListView.ItemSelected += (sender, e) => ItemSelected?.Invoke(e.SelectedItem as StartAppPageMenuItem);
                     break;
                 case ShowMode.Buttons:
-                    this.ListView.SetBinding(ItemsView<Cell>.ItemsSourceProperty, "MenuItemsPair");
+                    this.ListView.SetBinding(ItemsView<Xamarin.Forms.Cell>.ItemsSourceProperty, "MenuItemsPair");
                     ListView.ItemTemplate = new DataTemplate(() => new components.OffCanvasButtons() { ItemSelected = ItemSelected });
                     break;
             }

@@ -14,6 +14,7 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.Maps;
+using Position = Xamarin.Forms.Maps.Position;
 
 namespace dorlaro
 {
@@ -25,7 +26,7 @@ namespace dorlaro
     #region private & protected members
 
     private components.RouteMap _Map;
-    private Position _PositionUser;
+    private Plugin.Geolocator.Abstractions.Position _PositionUser;
     private Geocoder geoCoder;
 
     private bool StoresEnabled { get; set; }
@@ -429,7 +430,7 @@ namespace dorlaro
       UpdatePosition(e.Position);
     }
 
-    private void UpdatePosition(Position position)
+    private void UpdatePosition(Plugin.Geolocator.Abstractions.Position position)
     {
       _Map.Center = new Xamarin.Forms.Maps.Position(position.Latitude, position.Longitude);
 

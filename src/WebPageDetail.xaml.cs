@@ -395,7 +395,7 @@ namespace dorlaro
                     tap.Tapped += (sender, e) =>
                     {
                         var item = ((Actionable)sender).Item;
-                        ((StartAppPage)Application.Current.MainPage).LoadPage(item);
+                        ((StartAppPage)Xamarin.Forms.Application.Current.MainPage).LoadPage(item);
 
                     };
 
@@ -502,14 +502,15 @@ namespace dorlaro
             hybridWebView.SearchQuery = SearchQuery;
             hybridWebView.Uri = Url;
             hybridWebView.SearchTextBarCode = SearchTextBarCode;
+            ReBindBottomMenu();
 
             if (AppSettings.GetConfiguration(false).hideBackButton)
             {
-                NavigationPage.SetHasBackButton(this, false);
+                Xamarin.Forms.NavigationPage.SetHasBackButton(this, false);
             }
             else
             {
-                NavigationPage.SetBackButtonTitle(this, "");
+                Xamarin.Forms.NavigationPage.SetBackButtonTitle(this, "");
             }
 
             if (Device.RuntimePlatform == Device.iOS)

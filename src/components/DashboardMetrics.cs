@@ -7,7 +7,7 @@ namespace dorlaro.components
 {
     public static class DashboardMetrics
     {
-        private const double Columns = 2;
+        internal const double Columns = 2;
         /// <summary>
         /// With two columns this is 2.5 on tablets and 1.25 elsewhere.
         /// </summary>
@@ -107,7 +107,7 @@ namespace dorlaro.components
                     Aspect=Aspect.AspectFit,
                     HorizontalOptions = LayoutOptions.Center,
                     VerticalOptions = item.dbrdShowText? LayoutOptions.End: LayoutOptions.Center,
-                    HeightRequest = item.dbrdShowText? dimTot * (3.0/Columns): dimTot+dimBadge,
+                    HeightRequest = item.dbrdShowText? dimTot * (3.0/DashboardMetrics.Columns): dimTot+dimBadge,
                 };
                 background.Children.Add(image);
             }
@@ -121,7 +121,7 @@ namespace dorlaro.components
                     TextColor = conf.appearence.dashboard.GetButtonTextColor(),
                     VerticalOptions = LayoutOptions.Center,
                     VerticalTextAlignment = item.dbrdShowIcon? TextAlignment.Start: TextAlignment.Center,
-                    HeightRequest = item.dbrdShowIcon? dimBadge * (1.0/Columns): dimTot + dimBadge,
+                    HeightRequest = item.dbrdShowIcon? dimBadge * (1.0/DashboardMetrics.Columns): dimTot + dimBadge,
                 };
                 background.Children.Add(label);
             }

@@ -19,5 +19,19 @@ namespace dorlaro.components
             get { return (Settings)GetValue(SettingProperty); }
             set { SetValue(SettingProperty, value); }
         }
+
+        /// <summary>
+        /// A toggle writes its value to the setting the switch shows, when that value changes it.
+        /// </summary>
+        public SettingsSwitch()
+        {
+            Toggled += (sender, e) =>
+            {
+                if (Setting == Settings.Notification && Helpers.Settings.NotificationEnabled != e.Value)
+                    Helpers.Settings.NotificationEnabled = e.Value;
+                else if (Setting == Settings.TouchId && Helpers.Settings.TouchIDEnabled != e.Value)
+                    Helpers.Settings.TouchIDEnabled = e.Value;
+            };
+        }
     }
 }
