@@ -35,11 +35,12 @@ namespace dorlaro.models
         }
 
         /// <summary>
-        /// Gives the current entry the page's title when it is the web entry of that address.
+        /// Gives the current entry of that address the page's title, when it is a web entry or
+        /// was opened without a title of its own.
         /// </summary>
         public bool UpdateWeb(string url, string title)
         {
-            if (Current == null || Current.Url != url || !Current.Is(AppHistory.HistoryType.Web))
+            if (Current == null || Current.Url != url || !(Current.Is(AppHistory.HistoryType.Web) || string.IsNullOrEmpty(Current.Title)))
                 return false;
             Current.Title = title;
             return true;
