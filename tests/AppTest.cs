@@ -80,10 +80,16 @@ namespace Tests
                 Phone.Errors.Clear();
         }
 
+        /// <summary>
+        /// Lets the app finish what it is doing (until the screen stays still for a moment), so
+        /// that nothing of it reaches the next test.
+        /// </summary>
         public virtual void Dispose()
         {
             dorlaro.services.BackgroundService.Current?.Stop();
-            Phone.Run(() => { });
+            var end = DateTime.UtcNow.AddSeconds(3);
+            for (int count = -1; count != Lines.Count && DateTime.UtcNow < end; Thread.Sleep(300))
+                count = Lines.Count;
             Assert.Empty(Phone.Errors);
         }
 
