@@ -28,6 +28,11 @@ namespace dorlaro.Phone
         /// </summary>
         public static bool Answer { get; set; } = true;
 
+        /// <summary>
+        /// How often the phone fetches the notification list while the app sleeps.
+        /// </summary>
+        public static TimeSpan NotificationInterval { get; set; } = TimeSpan.FromMinutes(15);
+
         public static string Folder { get; private set; }
 
         public static List<Exception> Errors { get; } = new List<Exception>();

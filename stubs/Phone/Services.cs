@@ -123,7 +123,7 @@ namespace dorlaro.Phone
         string _Token;
 
         /// <summary>
-        /// Shows the site's notification list now and every quarter of an hour until Stop.
+        /// Shows the site's notification list now and then at the phone's interval, until Stop.
         /// </summary>
         public void Start()
         {
@@ -136,7 +136,7 @@ namespace dorlaro.Phone
                     var list = await new PwbApiService().GetNotificationListAsync();
                     if (list != null && !running.IsCancellationRequested)
                         NotificationService.Current.SendList(list);
-                    await Task.Delay(TimeSpan.FromMinutes(15), running.Token).ContinueWith(_ => { });
+                    await Task.Delay(Phone.NotificationInterval, running.Token).ContinueWith(_ => { });
                 }
             });
         }
