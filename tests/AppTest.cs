@@ -94,10 +94,12 @@ namespace Tests
         }
 
         /// <summary>
-        /// Starts the app and waits until its first page has loaded.
+        /// Starts the app and waits until its first page has loaded; the screen's lines start
+        /// with it.
         /// </summary>
         protected App Launch(string loaded = "web loaded:")
         {
+            ClearLines();
             App = Phone.Launch();
             if (loaded != null)
                 WaitShown(loaded);

@@ -57,7 +57,7 @@ namespace Tests
             Assert.True(Directory.Exists(Path.GetTempPath()));
             Assert.True(File.Exists(Path.Combine(Folder, "Settings.json")));
 
-            Phone_iOS();
+            dorlaro.Phone.Phone.Platform = Device.iOS;
             page = OpenSettings();
             var library = Foundation.NSFileManager.LibraryFolder;
             File.WriteAllText(Path.Combine(library, "Caches", "page.cache"), "x");
@@ -68,11 +68,6 @@ namespace Tests
             Assert.False(Directory.Exists(Path.Combine(library, "WebKit")));
             Assert.Empty(Foundation.NSHttpCookieStorage.SharedStorage.Cookies);
             Assert.True(File.Exists(Path.Combine(Folder, "Settings.json")));
-        }
-
-        static void Phone_iOS()
-        {
-            dorlaro.Phone.Phone.Platform = Device.iOS;
         }
     }
 }

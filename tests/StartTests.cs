@@ -27,7 +27,6 @@ namespace Tests
             Site.Config = "buttons";
             Launch();
             Assert.Contains("web: " + Site.BaseUrl + "/pages/welcome.html", Lines);
-            ClearLines();
             Launch();
             Assert.Contains("web: " + Site.BaseUrl + "/pages/home.html", Lines);
             WaitPage<DashboardDetail>(() => Current);
