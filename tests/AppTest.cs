@@ -81,16 +81,23 @@ namespace Tests
         }
 
         /// <summary>
-        /// Lets the app finish what it is doing (until the screen stays still for a moment), so
-        /// that nothing of it reaches the next test.
+        /// Lets the app finish what it is doing, so that nothing of it reaches the next test.
         /// </summary>
-        public virtual void Dispose()
+        public void Dispose()
         {
             dorlaro.services.BackgroundService.Current?.Stop();
+            Settle();
+            Assert.Empty(Phone.Errors);
+        }
+
+        /// <summary>
+        /// Waits until the screen stays still for a moment.
+        /// </summary>
+        protected static void Settle()
+        {
             var end = DateTime.UtcNow.AddSeconds(3);
             for (int count = -1; count != Lines.Count && DateTime.UtcNow < end; Thread.Sleep(300))
                 count = Lines.Count;
-            Assert.Empty(Phone.Errors);
         }
 
         /// <summary>
