@@ -60,6 +60,7 @@ namespace dorlaro
 
             InitializeComponent();
             Connectivity.ConnectivityChanged += Current_ConnectivityChanged;
+
             // This must come before Resume(true), because Resume reads the configuration and
             // builds the first page.
             Settings.LastConfiguration = null;//forzo relettura dell'app config

@@ -206,9 +206,7 @@ namespace Tests
         /// </summary>
         protected void Login(string user = "mario.rossi@example.com", string password = "Mario2024!")
         {
-            Choose("Accedi");
-            WaitPage<LoginDetail>(() => Current);
-            var page = Current;
+            var page = Open<LoginDetail>("Accedi");
             Run(() =>
             {
                 page.FindByName<Entry>("txtUser").Text = user;
@@ -225,6 +223,27 @@ namespace Tests
         {
             using (var client = new System.Net.Http.HttpClient(new System.Net.Http.HttpClientHandler { CookieContainer = PwbApiService.CookieContainer }))
                 return client.GetStringAsync(Site.BaseUrl + "/pages/home.html").Result.Contains("Utente:");
+        }
+
+        /// <summary>
+        /// Chooses the side menu's item of that title and waits for its native page.
+        /// </summary>
+        protected T Open<T>(string title) where T : Page
+        {
+            Choose(title);
+            WaitPage<T>(() => Current);
+            return (T)Current;
+        }
+
+        /// <summary>
+        /// Starts the app and opens the web page of that menu item.
+        /// </summary>
+        protected WebPageDetail OpenWeb(string title)
+        {
+            Launch();
+            Choose(title);
+            WaitShown("web loaded: " + title);
+            return (WebPageDetail)Current;
         }
 
         protected static void Click(Button button)

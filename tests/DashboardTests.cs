@@ -74,5 +74,20 @@ namespace Tests
             Assert.Contains(Lines, x => x.StartsWith("web: " + Site.BaseUrl + "/pages/news.html?id="));
             Assert.Equal(title, Current.Title);
         }
+
+        [Fact]
+        public void TheDashboardsSearchLoadsTheSearchPageWithTheQuery()
+        {
+            var page = OpenDashboard();
+            var searchbar = Find<SearchBar>(page, "searchbar");
+            Run(() =>
+            {
+                searchbar.Text = "napoli";
+                searchbar.OnSearchButtonPressed();
+            });
+            WaitShown("web loaded: Ricerca: napoli");
+            Assert.Contains("web: " + Site.BaseUrl + "/pages/search.html?search=napoli", Lines);
+            WaitPage<WebPageDetail>(() => Current);
+        }
     }
 }

@@ -11,14 +11,6 @@ namespace Tests
     {
         public LoginTests(SiteFixture fixture) : base(fixture) { }
 
-        LoginDetail OpenLogin()
-        {
-            Launch();
-            Choose("Accedi");
-            WaitPage<LoginDetail>(() => Current);
-            return (LoginDetail)Current;
-        }
-
         void Send(Page page, string button, string user = null, string password = null, string email = null)
         {
             Run(() =>
@@ -33,7 +25,8 @@ namespace Tests
         [Fact]
         public void LoginRefusesAMissingOrWrongPasswordAndSignsInARightOne()
         {
-            var page = OpenLogin();
+            Launch();
+            var page = Open<LoginDetail>("Accedi");
             Send(page, "btnLogin", "", "Mario2024!");
             Send(page, "btnLogin", "mario.rossi@example.com", " ");
             Send(page, "btnLogin", "mario.rossi@example.com", "sbagliata");
@@ -69,7 +62,8 @@ namespace Tests
         [Fact]
         public void RecoveryRefusesAnInvalidEmailAndAnswersKnownAndUnknownOnes()
         {
-            var page = OpenLogin();
+            Launch();
+            var page = Open<LoginDetail>("Accedi");
             Click(Find<Button>(page, "btnForgotPassword"));
             Assert.True(Run(() => page.FindByName<Button>("btnForgotPasswordSend").IsVisible && page.FindByName<StackLayout>("frmForgot").IsVisible));
             Send(page, "btnForgotPasswordSend", email: "non-una-mail");

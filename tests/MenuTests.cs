@@ -19,8 +19,7 @@ namespace Tests
             Choose("Offerte");
             WaitShown("web loaded: Offerte");
             Assert.Equal("Offerte", Current.Title);
-            Choose("Impostazioni");
-            WaitPage<SettingDetail>(() => Current);
+            Open<SettingDetail>("Impostazioni");
             Assert.Equal("Impostazioni", Current.Title);
         }
 

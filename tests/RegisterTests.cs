@@ -12,14 +12,6 @@ namespace Tests
     {
         public RegisterTests(SiteFixture fixture) : base(fixture) { }
 
-        UserRegisterDetail OpenRegister()
-        {
-            Launch();
-            Choose("Registrati");
-            WaitPage<UserRegisterDetail>(() => Current);
-            return (UserRegisterDetail)Current;
-        }
-
         /// <summary>
         /// Types the fields given (the others left as they are) and presses the register button;
         /// returns the toast it gives.
@@ -40,7 +32,8 @@ namespace Tests
         [Fact]
         public void RegistrationRefusesEachMissingOrWrongFieldAndAKnownEmail()
         {
-            var page = OpenRegister();
+            Launch();
+            var page = Open<UserRegisterDetail>("Registrati");
             var registered = Site.RegisteredUsers.Count;
             Assert.Equal(AppResources.Register_NameInvalid, Register(page, new Dictionary<string, string> { ["txtName"] = " " }));
             Assert.Equal(AppResources.Register_SurnameInvalid, Register(page, new Dictionary<string, string> { ["txtName"] = "Anna" }));
@@ -58,7 +51,8 @@ namespace Tests
         [Fact]
         public void AnIndividualRegistrationLogsInAtOnce()
         {
-            var page = OpenRegister();
+            Launch();
+            var page = Open<UserRegisterDetail>("Registrati");
             var email = "anna." + System.Guid.NewGuid().ToString("N") + "@example.com";
             Assert.Equal(AppResources.Register_ActivationOk, Register(page, new Dictionary<string, string>
             {
@@ -71,7 +65,8 @@ namespace Tests
         [Fact]
         public void ACompanyRegistrationWaitsForActivationAndLeavesThePage()
         {
-            var page = OpenRegister();
+            Launch();
+            var page = Open<UserRegisterDetail>("Registrati");
             Tap(All<BorderedBottomLabel>(page)[1]);
             var email = "vini." + System.Guid.NewGuid().ToString("N") + "@example.com";
             Assert.Equal(AppResources.Register_WaitForActivation, Register(page, new Dictionary<string, string>

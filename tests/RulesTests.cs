@@ -71,9 +71,7 @@ namespace Tests
         [Fact]
         public void OfflineAMenuItemIsNotAvailableAndAnItemWithNothingToOpenIsIgnored()
         {
-            Launch();
-            Choose("Offerte");
-            WaitShown("web loaded: Offerte");
+            OpenWeb("Offerte");
             Connectivity.NetworkAccess = NetworkAccess.None;
             Choose("Contatti");
             WaitPage<NotAvailPageDetail>(() => Current);
@@ -90,9 +88,7 @@ namespace Tests
         [Fact]
         public void WhenTheNetworkIsBackAWebPageReloadsTheMenu()
         {
-            Launch();
-            Choose("Offerte");
-            WaitShown("web loaded: Offerte");
+            OpenWeb("Offerte");
             Site.Config = "buttons";
             Connectivity.NetworkAccess = NetworkAccess.None;
             Run(() => Connectivity.NetworkAccess = NetworkAccess.Internet);

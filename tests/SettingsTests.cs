@@ -14,12 +14,8 @@ namespace Tests
 
         SettingDetail OpenSettings()
         {
-            Launch();
-            Choose("Offerte");
-            WaitShown("web loaded: Offerte");
-            Choose("Impostazioni");
-            WaitPage<SettingDetail>(() => Current);
-            return (SettingDetail)Current;
+            OpenWeb("Offerte");
+            return Open<SettingDetail>("Impostazioni");
         }
 
         [Fact]

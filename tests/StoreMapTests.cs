@@ -15,9 +15,7 @@ namespace Tests
 
         StoreMapDetail OpenMap()
         {
-            Launch();
-            Choose("Offerte");
-            WaitShown("web loaded: Offerte");
+            OpenWeb("Offerte");
             Choose("Punti vendita");
             WaitShown("page: Punti vendita (StoreMapDetail)");
             return Run(() => ((NavigationPage)Start.Detail).Navigation.NavigationStack.OfType<StoreMapDetail>().LastOrDefault());

@@ -14,18 +14,10 @@ namespace Tests
     {
         public WebPageTests(SiteFixture fixture) : base(fixture) { }
 
-        WebPageDetail Open(string title)
-        {
-            Launch();
-            Choose(title);
-            WaitShown("web loaded: " + title);
-            return (WebPageDetail)Current;
-        }
-
         [Fact]
         public void TheBottomBarShowsTheTabsAndOpensOne()
         {
-            var page = Open("Offerte");
+            var page = OpenWeb("Offerte");
             var tabs = All<ActionLabel>(page);
             Assert.Equal(new[] { "Home", "Offerte", "Contatti", null }, Run(() => tabs.Select(x => x.Text).ToArray()));
             Assert.Equal(Color.FromHex("#FFD166"), Run(() => tabs[1].TextColor));
@@ -38,9 +30,8 @@ namespace Tests
         [Fact]
         public void TheLoginPagesExitGoesBackToThePageBefore()
         {
-            Open("Offerte");
-            Choose("Accedi");
-            WaitPage<LoginDetail>(() => Current);
+            OpenWeb("Offerte");
+            Open<LoginDetail>("Accedi");
             ClearLines();
             Click(Find<Button>(Current, "btnExit"));
             WaitShown("web loaded: Offerte");
@@ -50,7 +41,7 @@ namespace Tests
         [Fact]
         public void TheToolbarsSearchLoadsTheSearchPageWithTheQuery()
         {
-            var page = Open("Offerte");
+            var page = OpenWeb("Offerte");
             var searchbar = Find<SearchBar>(page, "searchbar");
             Run(() => ((IMenuItemController)page.ToolbarItems.OfType<SearchToolbarItem>().Single()).Activate());
             Assert.True(Run(() => searchbar.IsVisible));
@@ -76,7 +67,7 @@ namespace Tests
         [Fact]
         public void ShareSendsTheSiteNameTitleAndAddress()
         {
-            var page = Open("Offerte");
+            var page = OpenWeb("Offerte");
             Run(() => ((IMenuItemController)page.ToolbarItems.OfType<ShareToolbarItem>().Single()).Activate());
             Assert.Contains("share: Enoteca Dorlaro - Offerte | Enoteca Dorlaro - Offerte | " + Site.BaseUrl + "/pages/offers.html", Lines);
         }
@@ -84,7 +75,7 @@ namespace Tests
         [Fact]
         public void AQrCodeWithTheSitesAddressOpensItAndAnotherCodeIsSearched()
         {
-            var page = Open("Offerte");
+            var page = OpenWeb("Offerte");
             Run(() => ((IMenuItemController)page.ToolbarItems.OfType<SearchToolbarItem>().Single()).Activate());
             var qrcode = Find<Image>(page, "qrcodeSearch");
             ZXing.Mobile.MobileBarcodeScanner.ScannedText = Site.BaseUrl + "/pages/contacts.html";
@@ -99,7 +90,7 @@ namespace Tests
         [Fact]
         public void TheWebPagesCallsReachTheApp()
         {
-            var page = Open("Offerte");
+            var page = OpenWeb("Offerte");
             var json = JObject.Parse(dorlaro.Helpers.Settings.LastConfiguration);
             json["datas"]["siteName"] = "Cantina";
             ApiService.Current.RuntimeUpdate(json.ToString());

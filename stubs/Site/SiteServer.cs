@@ -258,7 +258,7 @@ namespace dorlaro.Site
             {
                 var form = request.HasFormContentType ? await request.ReadFormAsync() : null;
                 string u = form?["u"], p = form?["p"];
-                var user = FindLogin(Decode(u), Decode(p)) ?? FindLogin(u, p);
+                var user = FindLogin(Decode(u), Decode(p));
                 if (user == null)
                 {
                     values["message"] = "Utente o password non validi";
