@@ -55,6 +55,21 @@ namespace Tests
         }
 
         [Fact]
+        public void AConfigurationWithoutSectionsGetsEmptyOnes()
+        {
+            dorlaro.services.ApiService.Current.RuntimeUpdate("{ \"isActive\": true, \"menuToolbar\": { \"Search\": { \"enabled\": true } } }");
+            var configuration = AppSettings.GetConfiguration();
+            Assert.Equal(Color.Default, configuration.appearence.navpage.GetTextColor());
+            Assert.Null(configuration.appearence.maps.GetLinkIcon());
+            Assert.Empty(configuration.menuItems);
+            Assert.True(configuration.menuToolbar.Search.enabled);
+            Assert.False(configuration.menuToolbar.QrCode.enabled);
+            Assert.Null(configuration.datas.stores);
+            Assert.Equal(NotificationConfig.NotificationMode.Basic, configuration.notifications.GetMode());
+            Assert.Null(configuration.GetHome());
+        }
+
+        [Fact]
         public void AnOlderApiOrNoNativeDashboardKeepsTheHomePage()
         {
             foreach (var overlay in new[] { "{ \"apiVersion\": 1 }", "{ \"menuItems\": [ { \"itemType\": \"Home\", \"title\": \"Home\", \"action\": \"{site}/pages/home.html\", \"show\": true } ] }" })
