@@ -72,6 +72,11 @@ namespace dorlaro
                         var logout = AppSettings.GetConfiguration(false).menuItems.FirstOrDefault(x => x.itemType == StartAppPageMenuItem.ItemType.User_logout);
                         if (logout != null && logout.show && logout.ocShowModeType == StartAppPageMenuItem.OcShowMode.web)
                         {
+                            if (!((Detail as NavigationPage)?.CurrentPage is WebPageDetail))
+                            {
+                                logout.ForceDoAction(() => Device.BeginInvokeOnMainThread(() => LoadPage(item, null)));
+                                break;
+                            }
                             ((WebPageDetail)((NavigationPage)Detail).CurrentPage).Logout(() => {
                                 Device.BeginInvokeOnMainThread(() =>
                                     {
@@ -98,6 +103,11 @@ namespace dorlaro
                         }
                         break;
                     case StartAppPageMenuItem.ItemType.User_logout:
+                        if (!((Detail as NavigationPage)?.CurrentPage is WebPageDetail))
+                        {
+                            item.ForceDoAction(() => Device.BeginInvokeOnMainThread(() => LoadPage(item, null)));
+                            break;
+                        }
                         ((WebPageDetail)((NavigationPage)Detail).CurrentPage).Logout(() => {
                                 Device.BeginInvokeOnMainThread(() =>
                                     {

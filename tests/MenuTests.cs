@@ -41,6 +41,9 @@ namespace Tests
         {
             Launch();
             Login();
+            Launch();
+            WaitPage<DashboardDetail>(() => Current);
+            Assert.True(SiteShowsUser());
             Choose("Esci");
             WaitShown("web loaded: Uscita");
             Assert.False(SiteShowsUser());
