@@ -32,7 +32,7 @@ namespace Tests
             try
             {
                 Run(() => App.SendSleep());
-                Until(() => Lines.Count(x => x.StartsWith("notification: Apertura a Torino |")) >= 2, "the list shown twice");
+                WaitShown("notification: Apertura a Torino |");
                 Assert.Contains("notification: Sconto del 20% sui rossi | Solo <b>questo fine settimana</b>. | " + Site.BaseUrl + "/pages/news.html?id=sconto", Lines);
                 Run(() => App.SendResume());
                 Thread.Sleep(300);

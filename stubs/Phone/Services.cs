@@ -123,7 +123,8 @@ namespace dorlaro.Phone
         string _Token;
 
         /// <summary>
-        /// Shows the site's notification list now and then at the phone's interval, until Stop.
+        /// Shows the site's notifications not yet shown, now and then at the phone's interval, while
+        /// notifications are on, until Stop.
         /// </summary>
         public void Start()
         {
@@ -134,8 +135,14 @@ namespace dorlaro.Phone
                 while (!running.IsCancellationRequested)
                 {
                     var list = await new PwbApiService().GetNotificationListAsync();
-                    if (list != null && !running.IsCancellationRequested)
-                        NotificationService.Current.SendList(list);
+                    if (list != null && !running.IsCancellationRequested && Settings.NotificationEnabled)
+                    {
+                        var read = Settings.NewsListRead;
+                        var unread = new NotificationList();
+                        unread.AddRange(list.Where(x => !read.Contains(x.url)));
+                        NotificationService.Current.SendList(unread);
+                        Settings.NewsListRead = read.Concat(unread.Select(x => x.url)).ToList();
+                    }
                     await Task.Delay(Phone.NotificationInterval, running.Token).ContinueWith(_ => { });
                 }
             });

@@ -30,7 +30,7 @@ namespace dorlaro.Phone
             view.PropertyChanged += (sender, e) =>
             {
                 if (e.PropertyName == "Uri" || (e.PropertyName == "LoadPage" && view.LoadPage)
-                    || (e.PropertyName == "SearchQuery" && !string.IsNullOrEmpty(view.SearchQuery)))
+                    || e.PropertyName == "SearchQuery")
                     Start();
             };
             view.SetLogoutAction(onFinish =>
@@ -79,7 +79,7 @@ namespace dorlaro.Phone
             _View.LoadPage = false;
             string url = _View.Uri, search = _View.SearchQuery, title = "";
             var login = AppSettings.GetConfiguration()?.menuItems.GetItem(StartAppPageMenuItem.ItemType.User_Login);
-            var user = login != null && login.action == url ? Settings.LoginNativeUser : null;
+            var user = login != null && login.action == url && _View.Opacity == 0 ? Settings.LoginNativeUser : null;
             var address = string.IsNullOrEmpty(search) ? url : url + (url.Contains("?") ? "&" : "?") + "search=" + Uri.EscapeDataString(search);
             Phone.Show("web: " + address);
             try
@@ -92,7 +92,7 @@ namespace dorlaro.Phone
                 Phone.Show("web loaded: " + title);
                 _View.UpdateTitle(title, url);
             }
-            catch (HttpRequestException ex)
+            catch (Exception ex) when (ex is HttpRequestException || ex is NotSupportedException)
             {
                 Phone.Show("web error: " + ex.Message);
             }
