@@ -39,7 +39,7 @@ namespace dorlaro
             InitializeComponent();
         }
 
-        void LoadData()
+        async System.Threading.Tasks.Task LoadData()
         {
             if (_DbrdInitialized)
             {
@@ -65,7 +65,7 @@ namespace dorlaro
             IEnumerable<StartAppPageMenuItem> menu = config.menuDbrdItemsToShow();
             List<StartAppPageMenuItem> _StoreList = menu.Where(x => x.dbrdIsTypeOf == StartAppPageMenuItem.dbrdMenuType.Store).ToList();
             List<StartAppPageMenuItem> _UserList = menu.Where(x => x.dbrdIsTypeOf == StartAppPageMenuItem.dbrdMenuType.User).ToList();
-            NotificationList _NewsList = new PwbApiService().GetCmsNews().Result;
+            NotificationList _NewsList = await new PwbApiService().GetCmsNews();
 
             if (_StoreList.Count > 0)
             {
@@ -198,7 +198,7 @@ namespace dorlaro
                 var scanner = new ZXing.Mobile.MobileBarcodeScanner();
                 var result = await scanner.Scan();
                 AppConfig appconfig = new AppConfig();
-                if (result != null && !string.IsNullOrWhiteSpace(result.Text) && result.Text.ToLower().StartsWith(appconfig.GetValue(AppConfig.Keys.siteurl)))
+                if (result != null && !string.IsNullOrWhiteSpace(result.Text) && Uri.TryCreate(appconfig.GetValue(AppConfig.Keys.siteurl), UriKind.Absolute, out var site) && Uri.TryCreate(result.Text, UriKind.Absolute, out var scanned) && site.IsBaseOf(scanned))
                 {
                     ((StartAppPage)((App)Application.Current).MainPage).LoadPage("", result.Text, true, null, true, false, null);
                 }
@@ -351,10 +351,10 @@ namespace dorlaro
             Navigation.PopAsync();
             return true;
         }
-        protected override void OnAppearing()
+        protected override async void OnAppearing()
         {
             base.OnAppearing();
-            LoadData();
+            await LoadData();
             stackView.Opacity = 0;
 
             System.Threading.Tasks.Task.Delay(1000).ContinueWith((_) =>
@@ -389,8 +389,7 @@ namespace dorlaro
             try
             {
                 int index = _SwipeList.IndexOf(_SelectedSwipe);
-                if (index >= 0)
-                    index += 1;
+                index += 1;
 
                 if (index >= _SwipeList.Count)
                     index = 0;

@@ -133,7 +133,7 @@ namespace dorlaro
             }
             txtEmail.Text = "";
 
-            BtnForgotPassword_Clicked(this.btnForgotPassword, EventArgs.Empty);
+            BtnExitRecovery_Clicked(this.btnExitRecovery, EventArgs.Empty);
         }
 
         private void BtnExit_Clicked(object sender, EventArgs e)

@@ -47,7 +47,7 @@ namespace dorlaro {
                         }
                     }
                 } catch (Exception e) {
-                    
+                    Console.WriteLine(e);
                 }
             }
         }
@@ -86,7 +86,7 @@ namespace dorlaro {
                 }
                 catch (Exception e)
                 {
-
+                    Console.WriteLine(e);
                 }
             }
         }

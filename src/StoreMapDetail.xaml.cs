@@ -394,7 +394,14 @@ namespace dorlaro
     protected override async void OnAppearing()
     {
       base.OnAppearing();
+      if(_PositionUser != null) CrossGeolocator.Current.PositionChanged += Locator_PositionChanged;
       await AcquirePositionAsync();
+    }
+
+    protected override void OnDisappearing()
+    {
+      base.OnDisappearing();
+      CrossGeolocator.Current.PositionChanged -= Locator_PositionChanged;
     }
 
     private async System.Threading.Tasks.Task AcquirePositionAsync()

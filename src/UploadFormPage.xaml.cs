@@ -83,7 +83,7 @@ namespace dorlaro
         async Task PickButton_Clicked(object sender, EventArgs e)
         {
             await CrossMedia.Current.Initialize();
-            if (!CrossMedia.Current.IsCameraAvailable || !CrossMedia.Current.IsTakePhotoSupported)
+            if (!CrossMedia.Current.IsPickPhotoSupported)
             {
                 await DisplayAlert(AppResources.Upload_Label_NoCamera, AppResources.Upload_Label_NoCamera_Text, "OK");
                 return;

@@ -262,7 +262,7 @@ namespace dorlaro
 
                 if (!result.Success)
                 {
-                    MessageService.Current.LongAlert(result.Error);
+                    MessageService.Current.LongAlert(String.IsNullOrWhiteSpace(result.Error) ? AppResources.Error_Generic_Text : result.Error);
                     return;
                 }
                 else if (result.Immediate)
@@ -287,6 +287,7 @@ namespace dorlaro
             }
             catch
             {
+                MessageService.Current.LongAlert(AppResources.Error_Generic_Text);
             }
             finally
             {

@@ -96,7 +96,7 @@ namespace dorlaro
                 var result = await scanner.Scan();
                 if (result != null && !string.IsNullOrWhiteSpace(result.Text))
                 {
-                    if (result.Text.ToLower().StartsWith(new AppConfig().GetValue(AppConfig.Keys.siteurl, "")))
+                    if (Uri.TryCreate(new AppConfig().GetValue(AppConfig.Keys.siteurl, ""), UriKind.Absolute, out var site) && Uri.TryCreate(result.Text, UriKind.Absolute, out var scanned) && site.IsBaseOf(scanned))
                     {
                         ChangePage(result.Text);
 

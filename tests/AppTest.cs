@@ -64,6 +64,7 @@ namespace Tests
             typeof(Connectivity).GetField("ConnectivityChanged", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             Connectivity.NetworkAccess = NetworkAccess.Internet;
             Site.Config = "default";
+            Site.Delay = TimeSpan.Zero;
             foreach (Cookie cookie in PwbApiService.CookieContainer.GetAllCookies())
                 cookie.Expired = true;
             Plugin.Geolocator.CrossGeolocator.Position = null;

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using dorlaro;
 using dorlaro.components;
@@ -73,6 +74,32 @@ namespace Tests
             var title = Lines.First(x => x.StartsWith("web loaded: ")).Substring(12);
             Assert.Contains(Lines, x => x.StartsWith("web: " + Site.BaseUrl + "/pages/news.html?id="));
             Assert.Equal(title, Current.Title);
+        }
+
+        [Fact]
+        public void TheDashboardShowsBeforeASlowSitesNewsArrive()
+        {
+            Site.Delay = TimeSpan.FromSeconds(2);
+            Launch();
+            WaitPage<DashboardDetail>(() => Current);
+            var page = (DashboardDetail)Current;
+            Assert.Empty(All<BorderedBottomLabel>(page));
+            Until(() => All<BorderedBottomLabel>(page).Count == 3, "the tabs with the news");
+        }
+
+        [Fact]
+        public void AQrCodeOfTheSiteOpensItsPageAndAnotherSitesIsLeft()
+        {
+            var page = OpenDashboard();
+            var qrcode = Find<Image>(page, "qrcodeSearch");
+            ZXing.Mobile.MobileBarcodeScanner.ScannedText = Site.BaseUrl + "0/pages/contacts.html";
+            ClearLines();
+            Tap(qrcode);
+            Settle();
+            Assert.DoesNotContain(Lines, x => x.StartsWith("web: "));
+            ZXing.Mobile.MobileBarcodeScanner.ScannedText = Site.BaseUrl + "/pages/contacts.html";
+            Tap(qrcode);
+            WaitShown("web loaded: Contatti");
         }
 
         [Fact]

@@ -1,3 +1,5 @@
+using System;
+using System.Diagnostics;
 using System.Linq;
 using dorlaro;
 using dorlaro.Helpers;
@@ -35,7 +37,11 @@ namespace Tests
                 Lines.Where(x => x.StartsWith("toast: ")).Select(x => x.Substring(7)));
             Assert.Null(Settings.LoginNativeUser);
 
+            // The screen goes on while a slow site answers.
+            Site.Delay = TimeSpan.FromSeconds(2);
+            var watch = Stopwatch.StartNew();
             Send(page, "btnLogin", "mario.rossi@example.com", "Mario2024!");
+            Assert.True(watch.Elapsed < TimeSpan.FromSeconds(1), "the login held the main thread for " + watch.Elapsed);
             Until(SiteShowsUser, "the site's session");
             Assert.Equal("mario.rossi@example.com", dorlaro.Site.SiteServer.Decode(Settings.LoginNativeUser.a));
         }

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using dorlaro;
+using dorlaro.apiclient;
 using dorlaro.components;
 using dorlaro.res;
 using Xamarin.Forms;
@@ -45,6 +47,21 @@ namespace Tests
             Tap(All<BorderedBottomLabel>(page)[1]);
             Assert.Equal(AppResources.Register_CompanyNameInvalid, Register(page, new Dictionary<string, string>()));
             Assert.Equal(AppResources.Register_VATInvalid, Register(page, new Dictionary<string, string> { ["txtCompanyName"] = "Vini Srl" }));
+
+            // The site answers the request with an error (here, not found).
+            var siteUrl = typeof(PwbApiService).GetField("_SiteUrl", BindingFlags.NonPublic | BindingFlags.Static);
+            siteUrl.SetValue(null, Site.BaseUrl + "/pages");
+            try
+            {
+                Assert.Equal(AppResources.Error_Generic_Text, Register(page, new Dictionary<string, string>
+                {
+                    ["txtVATCode"] = "01234567890", ["txtEmail"] = "vini@example.com", ["txtPassword"] = "Vini.2024", ["txtConfirmPassword"] = "Vini.2024"
+                }));
+            }
+            finally
+            {
+                siteUrl.SetValue(null, null);
+            }
             Assert.Equal(registered, Site.RegisteredUsers.Count);
         }
 

@@ -85,6 +85,12 @@ namespace Tests
             ZXing.Mobile.MobileBarcodeScanner.ScannedText = "8001234567890";
             Tap(qrcode);
             WaitShown("web: " + Site.BaseUrl + "/pages/search.html?search=8001234567890");
+            // A link that only begins with the site's address is another site's: it is searched.
+            ZXing.Mobile.MobileBarcodeScanner.ScannedText = Site.BaseUrl + "0/pages/contacts.html";
+            ClearLines();
+            Tap(qrcode);
+            WaitShown("web: " + Site.BaseUrl + "/pages/search.html?search=");
+            Assert.DoesNotContain("web: " + Site.BaseUrl + "0/pages/contacts.html", Lines);
         }
 
         [Fact]

@@ -11,7 +11,7 @@ using dorlaro.services;
 
 namespace dorlaro.Helpers
 {
-    public static class Settings
+    public static partial class Settings
     {
         /// <summary>
         /// Resets read news, both stored sign-ins, the cached configuration and the last welcome
@@ -98,6 +98,7 @@ namespace dorlaro.Helpers
                 }
                 catch (Exception)
                 {
+                    continua = false;
                 }
 
                 do { /*attendo*/ } while (continua);

@@ -98,7 +98,7 @@ namespace dorlaro.apiclient
             {
                 Uri uri = new Uri(_SiteUrl + ApiConfig.GetConfigApi);
                 var requestTask = _Client.GetAsync(uri);
-                var response = Task.Run(() => requestTask).Result;
+                var response = await requestTask;
                 if (response.IsSuccessStatusCode)
                 {
                     string content = await response.Content.ReadAsStringAsync();
@@ -120,7 +120,7 @@ namespace dorlaro.apiclient
             {
                 Uri uri = new Uri(_SiteUrl + ApiConfig.GetNotificationListApi);
                 var requestTask = _Client.PostAsync(uri, null);
-                var response = Task.Run(() => requestTask).Result;
+                var response = await requestTask;
                 if (response.IsSuccessStatusCode)
                 {
                     string content = await response.Content.ReadAsStringAsync();
@@ -151,7 +151,7 @@ namespace dorlaro.apiclient
                 if (confi.datas.GetType().GetProperty("zaldetroVersion") != null && Convert.ToInt32(confi.datas.zaldetroVersion.Split('.')[1]) >= 57) data.Add("deviceInfo", deviceInfo);
                 var json = new StringContent(data.ToString(), Encoding.UTF8, "application/json");
                 var requestTask = _Client.PostAsync(uri, json);
-                var response = (HttpResponseMessage)Task.Run(() => requestTask).Result;
+                var response = await requestTask;
                 if (response.IsSuccessStatusCode)
                 {
                     var content = await response.Content.ReadAsStringAsync();
@@ -160,7 +160,7 @@ namespace dorlaro.apiclient
             }
             catch (Exception ex)
             {
-                var m = ex.Message;
+                Console.WriteLine(ex);
             }
             return ret;
         }
@@ -175,7 +175,7 @@ namespace dorlaro.apiclient
                 request.Add("email", email);
                 var json = new StringContent(request.ToString(), Encoding.UTF8, "application/json");
                 var requestTask = _Client.PostAsync(uri, json);
-                var response = (HttpResponseMessage)Task.Run(() => requestTask).Result;
+                var response = await requestTask;
                 if (response.IsSuccessStatusCode)
                 {
                     var content = await response.Content.ReadAsStringAsync();
@@ -202,7 +202,7 @@ namespace dorlaro.apiclient
                 request.Add("idcontent", idcontenuto);
                 var json = new StringContent(request.ToString(), Encoding.UTF8, "application/json");
                 var requestTask = _Client.PostAsync(uri, json);
-                var response = (HttpResponseMessage)Task.Run(() => requestTask).Result;
+                var response = await requestTask;
                 if (response.IsSuccessStatusCode)
                 {
                     var content = await response.Content.ReadAsStringAsync();
@@ -227,7 +227,7 @@ namespace dorlaro.apiclient
                 {
                     Uri uri = new Uri(_SiteUrl + ApiConfig.CMSNews);
                     var requestTask = _Client.PostAsync(uri, null);
-                    var response = Task.Run(() => requestTask).Result;
+                    var response = await requestTask;
                     if (response.IsSuccessStatusCode)
                     {
                         string content = await response.Content.ReadAsStringAsync();
@@ -258,7 +258,7 @@ namespace dorlaro.apiclient
                 request.Add("p", ret.User.b);
                 var json = new StringContent(request.ToString(), Encoding.UTF8, "application/json");
                 var requestTask = _Client.PostAsync(uri, json);
-                var response = Task.Run(() => requestTask).Result;
+                var response = await requestTask;
                 if (response.IsSuccessStatusCode)
                 {
                     var content = await response.Content.ReadAsStringAsync();
@@ -290,7 +290,7 @@ namespace dorlaro.apiclient
 
                 var json = new StringContent(req.ToString(), Encoding.UTF8, "application/json");
                 var requestTask = _Client.PostAsync(uri, json);
-                var response = Task.Run(() => requestTask).Result;
+                var response = await requestTask;
                 if (response.IsSuccessStatusCode)
                 {
                     var content = await response.Content.ReadAsStringAsync();
@@ -321,7 +321,7 @@ namespace dorlaro.apiclient
                 content.Add(fileContent, $"file_{id}", fileName);
 
                 var requestTask = _Client.PostAsync(uri, content);
-                var response = Task.Run(() => requestTask).Result;
+                var response = await requestTask;
                 if (response.IsSuccessStatusCode)
                 {
                     string json = await response.Content.ReadAsStringAsync();
@@ -351,7 +351,7 @@ namespace dorlaro.apiclient
                 content.Add(fileContent, $"file_{id}", fileName);
 
                 var requestTask = _Client.PostAsync(uri, content);
-                var response = Task.Run(() => requestTask).Result;
+                var response = await requestTask;
                 if (response.IsSuccessStatusCode)
                 {
                     string json = await response.Content.ReadAsStringAsync();
@@ -378,21 +378,21 @@ namespace dorlaro.apiclient
             {
                 Uri uri = new Uri(_AdminURL + ApiConfig.Admin_GetApps);
                 
-                _Client.DefaultRequestHeaders.Add("tkn", AutoAccessService.Current.Encrypt("YOUR_ADMIN_TOKEN", false));
-                _Client.DefaultRequestHeaders.Add("auth", AutoAccessService.Current.Encrypt("YOUR_ADMIN_AUTH", false));
-
                 var json = new StringContent("", Encoding.UTF8, "application/json");
-                var requestTask = _Client.PostAsync(uri, json);
-                var response = Task.Run(() => requestTask).Result;
+                var request = new HttpRequestMessage(HttpMethod.Post, uri) { Content = json };
+                request.Headers.Add("tkn", AutoAccessService.Current.Encrypt("YOUR_ADMIN_TOKEN", false));
+                request.Headers.Add("auth", AutoAccessService.Current.Encrypt("YOUR_ADMIN_AUTH", false));
+                var requestTask = _Client.SendAsync(request);
+                var response = await requestTask;
                 if (response.IsSuccessStatusCode)
                 {
                     string content = await response.Content.ReadAsStringAsync();
                     appSites = JsonConvert.DeserializeObject<List<DorlaRoSites>>(content);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                
+                Console.WriteLine(ex);
             }
             return appSites;
         }

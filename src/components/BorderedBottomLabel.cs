@@ -8,10 +8,10 @@ namespace dorlaro.components
     /// </summary>
     public class BorderedBottomLabel : StackLayout
     {
-        public static readonly BindableProperty TextProperty = BindableProperty.Create(nameof(Text), typeof(string), typeof(BorderedBottomLabel), default(string), BindingMode.TwoWay);
+        public static readonly BindableProperty TextProperty = BindableProperty.Create(nameof(Text), typeof(string), typeof(BorderedBottomLabel), default(string), BindingMode.TwoWay, propertyChanged: (bindable, oldValue, newValue) => ((BorderedBottomLabel)bindable).Text = (string)newValue);
         /// <summary>
-        /// Bindings call SetValue directly and skip this setter, so Label.Text only follows values
-        /// assigned through this property.
+        /// Bindings call SetValue directly and skip this setter; the property's change callback
+        /// runs it, so Label.Text follows every value.
         /// </summary>
         public string Text
         {
@@ -22,10 +22,10 @@ namespace dorlaro.components
                 Label.Text = value;
             }
         }
-        public static readonly BindableProperty BorderColorProperty = BindableProperty.Create(nameof(BorderColor), typeof(Color), typeof(BorderedBottomLabel), Color.Black, BindingMode.TwoWay);
+        public static readonly BindableProperty BorderColorProperty = BindableProperty.Create(nameof(BorderColor), typeof(Color), typeof(BorderedBottomLabel), Color.Black, BindingMode.TwoWay, propertyChanged: (bindable, oldValue, newValue) => ((BorderedBottomLabel)bindable).BorderColor = (Color)newValue);
         /// <summary>
-        /// Like Text, the box colour only follows values assigned through this setter. On Android
-        /// the box background is also painted to show the line.
+        /// Like Text, the box colour follows every value. On Android the box background is also
+        /// painted to show the line.
         /// </summary>
         public Color BorderColor
         {

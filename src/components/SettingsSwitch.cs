@@ -12,7 +12,7 @@ namespace dorlaro.components
         }
 
         public static readonly BindableProperty SettingProperty =
-          BindableProperty.Create("Setting", typeof(Settings), typeof(Settings), Settings.Unknown, BindingMode.OneWay, null);
+          BindableProperty.Create("Setting", typeof(Settings), typeof(SettingsSwitch), Settings.Unknown, BindingMode.OneWay, null);
 
         public Settings Setting
         {

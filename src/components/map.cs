@@ -100,7 +100,7 @@ namespace dorlaro.components
             char unit = 'K';
                 var theta = lon1 - lon2;
                 var dist = Math.Sin(deg2rad(lat1)) * Math.Sin(deg2rad(lat2)) + Math.Cos(deg2rad(lat1)) * Math.Cos(deg2rad(lat2)) * Math.Cos(deg2rad(theta));
-                dist = Math.Acos(dist);
+                dist = Math.Acos(Math.Max(-1, Math.Min(1, dist)));
                 dist = rad2deg(dist);
                 dist = dist * 60 * 1.1515;
                 if (unit == 'K')

@@ -16,7 +16,7 @@ namespace dorlaro.models
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (a, b).GetHashCode();
         }
         /// <summary>
         /// Two users are equal when both a and b match exactly.

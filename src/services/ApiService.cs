@@ -17,7 +17,8 @@ namespace dorlaro.services
 
         /// <summary>
         /// Each read re-fetches the global instance from DependencyService and caches it. If that
-        /// lookup throws, the last cached or registered instance is returned, which may be null.
+        /// lookup finds none or throws, the last cached or registered instance is returned, which
+        /// may be null.
         /// </summary>
         public static IApiService Current
         {
@@ -25,7 +26,7 @@ namespace dorlaro.services
             {
                 try
                 {
-                    _IApiService = DependencyService.Get<IApiService>(DependencyFetchTarget.GlobalInstance);
+                    _IApiService = DependencyService.Get<IApiService>(DependencyFetchTarget.GlobalInstance) ?? _IApiService;
                     return _IApiService;
                 }
                 catch

@@ -14,6 +14,7 @@ namespace Plugin.Media.Abstractions
         Task<bool> Initialize();
         bool IsCameraAvailable { get; }
         bool IsTakePhotoSupported { get; }
+        bool IsPickPhotoSupported { get; }
         Task<MediaFile> PickPhotoAsync(PickMediaOptions options = null, CancellationToken token = default);
         Task<MediaFile> TakePhotoAsync(StoreCameraMediaOptions options, CancellationToken token = default);
     }
@@ -69,6 +70,8 @@ namespace Plugin.Media
         public bool IsCameraAvailable => CrossMedia.CameraAvailable;
 
         public bool IsTakePhotoSupported => true;
+
+        public bool IsPickPhotoSupported => true;
 
         public Task<MediaFile> PickPhotoAsync(PickMediaOptions options = null, CancellationToken token = default)
         {

@@ -52,6 +52,8 @@ namespace dorlaro.Site
         public ConcurrentDictionary<string, string> Registration { get; } = new ConcurrentDictionary<string, string>();
         /// <summary>Receives one line per request.</summary>
         public Action<string> Log { get; set; }
+        /// <summary>How long each /pwbappapi/ answer takes, as a slow site's does; tests set it.</summary>
+        public TimeSpan Delay { get; set; }
 
         /// <summary>"default" serves data/config.json; any other name overlays data/config.NAME.json on it.</summary>
         public string Config
@@ -113,6 +115,10 @@ namespace dorlaro.Site
             _App.Urls.Add(BaseUrl);
             _App.Use(async (ctx, next) =>
             {
+                if (ctx.Request.Path.StartsWithSegments("/pwbappapi"))
+                {
+                    await Task.Delay(Delay);
+                }
                 await next();
                 Log?.Invoke($"{ctx.Request.Method} {ctx.Request.Path}{ctx.Request.QueryString} -> {ctx.Response.StatusCode}");
             });
