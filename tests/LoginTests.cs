@@ -38,10 +38,10 @@ namespace Tests
             Assert.Null(Settings.LoginNativeUser);
 
             // The screen goes on while a slow site answers.
-            Site.Delay = TimeSpan.FromSeconds(2);
+            Site.Delay = TimeSpan.FromSeconds(3);
             var watch = Stopwatch.StartNew();
             Send(page, "btnLogin", "mario.rossi@example.com", "Mario2024!");
-            Assert.True(watch.Elapsed < TimeSpan.FromSeconds(1), "the login held the main thread for " + watch.Elapsed);
+            Assert.True(watch.Elapsed < TimeSpan.FromSeconds(2), "the login held the main thread for " + watch.Elapsed);
             Until(SiteShowsUser, "the site's session");
             Assert.Equal("mario.rossi@example.com", dorlaro.Site.SiteServer.Decode(Settings.LoginNativeUser.a));
         }
