@@ -1,5 +1,5 @@
 // Stand-in for the iOS AppTrackingTransparency binding (Xamarin.iOS, not available here): what
-// src/Helpers/Settings.2.cs calls. The user's answer to the prompt is ATTrackingManager.Answer.
+// src/Helpers/Settings.Stored.cs calls. The user's answer to the prompt is ATTrackingManager.Answer.
 using System;
 
 namespace AppTrackingTransparency

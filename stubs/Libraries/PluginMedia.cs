@@ -1,5 +1,5 @@
 // Stand-in for the Plugin.Media library (NuGet Xam.Plugin.Media, not served here): the members
-// src/UploadFormPage.xaml.cs calls. The phone's camera and gallery are plain static state:
+// src/UploadFormPage.cs calls. The phone's camera and gallery are plain static state:
 // CrossMedia.CameraAvailable and CrossMedia.PictureFile (the picture the user takes or picks).
 using System;
 using System.IO;

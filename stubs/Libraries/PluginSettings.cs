@@ -1,5 +1,5 @@
 // Stand-in for the Plugin.Settings library (NuGet Xam.Plugins.Settings 3.x, not served here):
-// the members src/Helpers/Settings.2.cs calls. Values persist as one JSON file per settings file
+// the members src/Helpers/Settings.Stored.cs calls. Values persist as one JSON file per settings file
 // name ("Settings.json" by default) in CrossSettings.Folder, written on every update.
 using System;
 using System.Collections.Generic;
