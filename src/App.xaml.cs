@@ -265,10 +265,10 @@ namespace dorlaro
                 var style = new Style(typeof(NavigationPage));
 
                 var appTextColor = new Setter { Property = NavigationPage.BarTextColorProperty, Value = configuration.appearence.navpage.GetTextColor() };
-                var appBackgroungColor = new Setter { Property = NavigationPage.BarBackgroundColorProperty, Value = configuration.appearence.navpage.GetBackGroundColor() };
+                var appBackgroundColor = new Setter { Property = NavigationPage.BarBackgroundColorProperty, Value = configuration.appearence.navpage.GetBackGroundColor() };
 
                 style.Setters.Add(appTextColor);
-                style.Setters.Add(appBackgroungColor);
+                style.Setters.Add(appBackgroundColor);
 
                 Application.Current.Resources.Add(style);
 

@@ -63,37 +63,37 @@ namespace dorlaro
             }
 
             IEnumerable<StartAppPageMenuItem> menu = config.menuDbrdItemsToShow();
-            List<StartAppPageMenuItem> _StoreList = menu.Where(x => x.dbrdIsTypeOf == StartAppPageMenuItem.dbrdMenuType.Store).ToList();
-            List<StartAppPageMenuItem> _UserList = menu.Where(x => x.dbrdIsTypeOf == StartAppPageMenuItem.dbrdMenuType.User).ToList();
-            NotificationList _NewsList = await new PwbApiService().GetCmsNews();
+            List<StartAppPageMenuItem> storeList = menu.Where(x => x.dbrdIsTypeOf == StartAppPageMenuItem.dbrdMenuType.Store).ToList();
+            List<StartAppPageMenuItem> userList = menu.Where(x => x.dbrdIsTypeOf == StartAppPageMenuItem.dbrdMenuType.User).ToList();
+            NotificationList newsList = await new PwbApiService().GetCmsNews();
 
-            if (_StoreList.Count > 0)
+            if (storeList.Count > 0)
             {
-                _ListStore = new DashBoardGrid().Create(config, _StoreList);
+                _ListStore = new DashBoardGrid().Create(config, storeList);
                 _SwipeList.Add(AppResources.DashBoard_StoreItem);
             }
-            if (_UserList.Count > 0)
+            if (userList.Count > 0)
             {
-                _ListUser = new DashBoardGrid().Create(config, _UserList);
+                _ListUser = new DashBoardGrid().Create(config, userList);
                 _SwipeList.Add(AppResources.DashBoard_UserItem);
             }
-            if (_NewsList.Count > 0)
+            if (newsList.Count > 0)
             {
-                _ListNews = new DashBoardGrid().Create(config, _NewsList);
+                _ListNews = new DashBoardGrid().Create(config, newsList);
                 _SwipeList.Add(AppResources.DashBoard_NewsItem);
             }
 
             gridDashboard = new Grid() { ColumnSpacing = 0, RowSpacing = 0, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.Start };
 
-            if (_StoreList.Count > 0)
+            if (storeList.Count > 0)
             {
                 gridDashboard.ColumnDefinitions.Add(new ColumnDefinition());
             }
-            if (_UserList.Count > 0)
+            if (userList.Count > 0)
             {
                 gridDashboard.ColumnDefinitions.Add(new ColumnDefinition());
             }
-            if (_NewsList.Count > 0)
+            if (newsList.Count > 0)
             {
                 gridDashboard.ColumnDefinitions.Add(new ColumnDefinition());
             }
@@ -103,43 +103,43 @@ namespace dorlaro
 
             layout = new ScrollView() { Orientation = ScrollOrientation.Vertical, Padding = 0, Margin = 0 };
             new SwipeListener(stackView, this);
-            int num2 = 0;
-            if (_StoreList.Count > 0)
+            int columnCount = 0;
+            if (storeList.Count > 0)
             {
-                num2++;
+                columnCount++;
                 _LabelStore = new BorderedBottomLabel();
                 _LabelStore.Label.FontSize = Device.GetNamedSize(DashBoardGrid.GetFontSize(), typeof(Label));
                 _LabelStore.Text = AppResources.DashBoard_StoreItem;
                 _LabelStore.SetColors(_ButtonBGColor, _ButtonTextColor, Color.Transparent);
-                TapGestureRecognizer w = new TapGestureRecognizer();
-                w.Tapped += ShowStore;
-                _LabelStore.GestureRecognizers.Add(w);
+                TapGestureRecognizer storeTap = new TapGestureRecognizer();
+                storeTap.Tapped += ShowStore;
+                _LabelStore.GestureRecognizers.Add(storeTap);
                 gridDashboard.Children.Add(_LabelStore, gridDashboard.Children.Count, 0);
             }
-            if (_UserList.Count > 0)
+            if (userList.Count > 0)
             {
-                num2++;
+                columnCount++;
                 _LabelUser = new BorderedBottomLabel();
                 _LabelUser.Label.FontSize = Device.GetNamedSize(DashBoardGrid.GetFontSize(), typeof(Label));
                 _LabelUser.Text = AppResources.DashBoard_StoreItem;
                 _LabelUser.SetColors(_ButtonBGColor, _ButtonTextColor, Color.Transparent);
                 _LabelUser.Text = AppResources.DashBoard_UserItem;
-                TapGestureRecognizer w2 = new TapGestureRecognizer();
-                w2.Tapped += ShowUser;
-                _LabelUser.GestureRecognizers.Add(w2);
+                TapGestureRecognizer userTap = new TapGestureRecognizer();
+                userTap.Tapped += ShowUser;
+                _LabelUser.GestureRecognizers.Add(userTap);
                 gridDashboard.Children.Add(_LabelUser, gridDashboard.Children.Count, 0);
             }
-            if (_NewsList.Count > 0)
+            if (newsList.Count > 0)
             {
-                num2++;
+                columnCount++;
                 _LabelNews = new BorderedBottomLabel();
                 _LabelNews.Label.FontSize = Device.GetNamedSize(DashBoardGrid.GetFontSize(), typeof(Label));
                 _LabelNews.Text = AppResources.DashBoard_StoreItem;
                 _LabelNews.SetColors(_ButtonBGColor, _ButtonTextColor, Color.Transparent);
-                _LabelNews.Text = AppResources.DashBoard_NewsItem + " (" + _NewsList.Count.ToString() + ")";
-                TapGestureRecognizer w3 = new TapGestureRecognizer();
-                w3.Tapped += ShowNews;
-                _LabelNews.GestureRecognizers.Add(w3);
+                _LabelNews.Text = AppResources.DashBoard_NewsItem + " (" + newsList.Count.ToString() + ")";
+                TapGestureRecognizer newsTap = new TapGestureRecognizer();
+                newsTap.Tapped += ShowNews;
+                _LabelNews.GestureRecognizers.Add(newsTap);
                 gridDashboard.Children.Add(_LabelNews, gridDashboard.Children.Count, 0);
             }
             switch (Device.Idiom)
@@ -158,7 +158,7 @@ namespace dorlaro
             }
 
             gridDashboard.Children.Add(layout, 0, 1);
-            Grid.SetColumnSpan(layout, num2);
+            Grid.SetColumnSpan(layout, columnCount);
             stackView.Children.Add(gridDashboard);
             stackView.BackgroundColor = config.appearence.dashboard.GetBgColor();
         }

@@ -54,7 +54,7 @@ namespace dorlaro
 
             Title = AppResources.Upload_Title;
 
-            var Content = new ScrollView();
+            var scrollView = new ScrollView();
             var stackLayout = new StackLayout
             {
                 Margin = new Thickness(7.5, 12.5, 7.5, 5),
@@ -73,8 +73,8 @@ namespace dorlaro
                     ImagePreview
                 }
             };
-            Content.Content = stackLayout;
-            this.Content = Content;
+            scrollView.Content = stackLayout;
+            this.Content = scrollView;
 
             Configuration configuration = AppSettings.GetConfiguration(false);
             this.SetTheme(configuration);

@@ -357,11 +357,11 @@ namespace dorlaro
                     {
 
                         gridView.RowDefinitions.RemoveAt(1);
-                        var xxx = gridView.Children.Where(x => x != activityIndicator && x != hybridWebView && x != searchbar && x != qrcodeSearch).ToList();
-                        while (xxx.Count > 0)
+                        var barViews = gridView.Children.Where(x => x != activityIndicator && x != hybridWebView && x != searchbar && x != qrcodeSearch).ToList();
+                        while (barViews.Count > 0)
                         {
-                            gridView.Children.Remove(xxx.First());
-                            xxx.RemoveAt(0);
+                            gridView.Children.Remove(barViews.First());
+                            barViews.RemoveAt(0);
                         }
                     }
                     gridView.RowDefinitions.Add(new RowDefinition { Height = new GridLength(height + space) });

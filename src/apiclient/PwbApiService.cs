@@ -147,8 +147,8 @@ namespace dorlaro.apiclient
                 data.Add("oldtoken", oldtoken);
                 data.Add("newtoken", newtoken);
                 data.Add("device", device);
-                var confi = dorlaro.models.AppSettings.GetConfiguration(false);
-                if (confi.datas.GetType().GetProperty("zaldetroVersion") != null && Convert.ToInt32(confi.datas.zaldetroVersion.Split('.')[1]) >= 57) data.Add("deviceInfo", deviceInfo);
+                var configuration = dorlaro.models.AppSettings.GetConfiguration(false);
+                if (configuration.datas.GetType().GetProperty("zaldetroVersion") != null && Convert.ToInt32(configuration.datas.zaldetroVersion.Split('.')[1]) >= 57) data.Add("deviceInfo", deviceInfo);
                 var json = new StringContent(data.ToString(), Encoding.UTF8, "application/json");
                 var requestTask = _Client.PostAsync(uri, json);
                 var response = await requestTask;

@@ -65,22 +65,22 @@ namespace dorlaro.components
             foreach (NotificationListItem item in items)
             {
                 this.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto }); 
-                StackLayout l1 = new StackLayout();
-                l1.Margin = new Thickness(0, (this.RowDefinitions.Count == 1 ? 0 : 5), 0, 5);
-                l1.Padding = new Thickness(1);
-                l1.BackgroundColor = conf.appearence.dashboard.GetButtonBorderColor();
-                l1.HorizontalOptions = LayoutOptions.FillAndExpand;
+                StackLayout border = new StackLayout();
+                border.Margin = new Thickness(0, (this.RowDefinitions.Count == 1 ? 0 : 5), 0, 5);
+                border.Padding = new Thickness(1);
+                border.BackgroundColor = conf.appearence.dashboard.GetButtonBorderColor();
+                border.HorizontalOptions = LayoutOptions.FillAndExpand;
 
-                StackLayout l2 = new StackLayout();
-                l2.Padding = new Thickness(25, 10);
-                l2.BackgroundColor = conf.appearence.dashboard.GetButtonBgColor();
-                l2.Orientation = StackOrientation.Vertical;
-                l2.HorizontalOptions = LayoutOptions.FillAndExpand;
+                StackLayout background = new StackLayout();
+                background.Padding = new Thickness(25, 10);
+                background.BackgroundColor = conf.appearence.dashboard.GetButtonBgColor();
+                background.Orientation = StackOrientation.Vertical;
+                background.HorizontalOptions = LayoutOptions.FillAndExpand;
 
                 if (!string.IsNullOrWhiteSpace(item.date))
                 {
 
-                    l2.Children.Add(new Label
+                    background.Children.Add(new Label
                     {
                         BackgroundColor = conf.appearence.dashboard.GetButtonBgColor(),
                         TextColor = conf.appearence.dashboard.GetButtonTextColor(),
@@ -94,7 +94,7 @@ namespace dorlaro.components
                     });
                 }
                 
-                l2.Children.Add(new Label
+                background.Children.Add(new Label
                 {
                     BackgroundColor = conf.appearence.dashboard.GetButtonBgColor(),
                     TextColor = conf.appearence.dashboard.GetButtonTextColor(),
@@ -107,7 +107,7 @@ namespace dorlaro.components
 
                  if (!string.IsNullOrWhiteSpace(item.img))
                 {
-                    l2.Children.Add(new Image
+                    background.Children.Add(new Image
                     {
                         BackgroundColor = conf.appearence.dashboard.GetButtonBgColor(),
                         HorizontalOptions = LayoutOptions.StartAndExpand,
@@ -119,7 +119,7 @@ namespace dorlaro.components
                 }
                 if (!string.IsNullOrWhiteSpace(item.description))
                 {
-                    l2.Children.Add(new Label
+                    background.Children.Add(new Label
                     {
                         BackgroundColor = conf.appearence.dashboard.GetButtonBgColor(),
                         TextColor = conf.appearence.dashboard.GetButtonTextColor(),
@@ -132,7 +132,7 @@ namespace dorlaro.components
                 }
                 if (!string.IsNullOrWhiteSpace(item.longDescription))
                 {
-                    l2.Children.Add(new Label
+                    background.Children.Add(new Label
                     {
                         BackgroundColor = conf.appearence.dashboard.GetButtonBgColor(),
                         TextColor = conf.appearence.dashboard.GetButtonTextColor(),
@@ -161,13 +161,13 @@ namespace dorlaro.components
                             WidthRequest = 200
                         };
                         link.Clicked += GoToLink;
-                        l2.Children.Add(link);
+                        background.Children.Add(link);
                     
                 }
 
-                l1.Children.Add(l2);
+                border.Children.Add(background);
 
-                this.Children.Add(l1,col,row);
+                this.Children.Add(border,col,row);
 
                 row++;
             }

@@ -134,7 +134,7 @@ namespace dorlaro.components
         /// </summary>
         internal override void TappedLayout(object sender, EventArgs e)
         {
-            StartAppPageMenuItem sapmi = AppSettings.GetConfiguration(false).menuItems.GetItem(this.MenuAction);
+            StartAppPageMenuItem menuItem = AppSettings.GetConfiguration(false).menuItems.GetItem(this.MenuAction);
             Action action = null;
             if (MenuAction == StartAppPageMenuItem.ItemType.User_logout)
             {
@@ -147,7 +147,7 @@ namespace dorlaro.components
                     });
                 };
             }
-            sapmi.ForceDoAction(action);
+            menuItem.ForceDoAction(action);
         }
     }
 }

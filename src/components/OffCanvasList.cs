@@ -41,14 +41,14 @@ namespace dorlaro.components
             lbl.VerticalOptions = LayoutOptions.Center;
             CustomizeLabel(lbl);
 
-            Image img2 = new Image();
-            img2.SetBinding(Image.SourceProperty, "ImageAction");
-            img2.Aspect = Aspect.AspectFit;
-            img2.HorizontalOptions = LayoutOptions.EndAndExpand;
-            img2.VerticalOptions = LayoutOptions.Center;
-            CustomizeAction(img2);
+            Image imgAction = new Image();
+            imgAction.SetBinding(Image.SourceProperty, "ImageAction");
+            imgAction.Aspect = Aspect.AspectFit;
+            imgAction.HorizontalOptions = LayoutOptions.EndAndExpand;
+            imgAction.VerticalOptions = LayoutOptions.Center;
+            CustomizeAction(imgAction);
 
-            Add(img, lbl, img2);
+            Add(img, lbl, imgAction);
         }
 
         protected virtual void CustomizeImage(Image img)

@@ -149,19 +149,19 @@ namespace dorlaro.components
 
         internal static PinMarkerCollection FromPin(PinMarker pin)
         {
-            PinMarkerCollection res = new PinMarkerCollection();
+            PinMarkerCollection marker = new PinMarkerCollection();
 
             if (pin.Address==null)
                 pin.Address = "";
 
-            res.Address = pin.Address;
-            res.Label = pin.Label;
-            res.Distance = pin.DistanceString;
-            res.Link = pin.Link;
-            res.PinType = pin.PinType;
-            res.Identifier = pin.Identifier;
+            marker.Address = pin.Address;
+            marker.Label = pin.Label;
+            marker.Distance = pin.DistanceString;
+            marker.Link = pin.Link;
+            marker.PinType = pin.PinType;
+            marker.Identifier = pin.Identifier;
 
-            return res;
+            return marker;
         }
 
         internal static PinMarkerCollection FromCustomer(Customer c, Pin pin)
