@@ -134,7 +134,7 @@ namespace dorlaro
             if (!response.OK)
             {
                 MessageService.Current.LongAlert(
-                    string.Format(AppResources.Login_LoginFailed));
+                    AppResources.Login_LoginFailed);
                 return;
             }
 
@@ -297,10 +297,10 @@ namespace dorlaro
                 if ((MainPage as StartAppPage).Detail is NavigationPage)
                 {
                     if ((((MainPage as StartAppPage).Detail as NavigationPage).CurrentPage is WebPageDetail))
-                        (((((MainPage as StartAppPage).Detail as NavigationPage).CurrentPage as WebPageDetail).WebView) as VisualElement).Opacity = opacity;
+                        (((MainPage as StartAppPage).Detail as NavigationPage).CurrentPage as WebPageDetail).WebView.Opacity = opacity;
                 }
                 else
-                    ((((MainPage as StartAppPage).Detail as WebPageDetail).WebView) as VisualElement).Opacity = opacity;
+                    ((MainPage as StartAppPage).Detail as WebPageDetail).WebView.Opacity = opacity;
             }
         }
 

@@ -60,13 +60,12 @@ namespace dorlaro
             // retried. Later calls then return defaults.
             if (_Config == null)
             {
-                var assembl = GetType();
                 string strNamespace = "dorlaro";
 
                 var file = strNamespace + $".config.xml";
 
 
-                using (var stream = assembl.GetTypeInfo().Assembly.GetManifestResourceStream(file))
+                using (var stream = GetType().GetTypeInfo().Assembly.GetManifestResourceStream(file))
                 {
                     using (var reader = new StreamReader(stream))
                     {

@@ -97,8 +97,7 @@ namespace dorlaro
             {
                 gridDashboard.ColumnDefinitions.Add(new ColumnDefinition());
             }
-            int num = 40;
-            gridDashboard.RowDefinitions.Add(new RowDefinition { Height = (double)num });
+            gridDashboard.RowDefinitions.Add(new RowDefinition { Height = 40 });
             gridDashboard.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
 
             layout = new ScrollView() { Orientation = ScrollOrientation.Vertical, Padding = 0, Margin = 0 };
@@ -200,7 +199,7 @@ namespace dorlaro
                 AppConfig appconfig = new AppConfig();
                 if (result != null && !string.IsNullOrWhiteSpace(result.Text) && Uri.TryCreate(appconfig.GetValue(AppConfig.Keys.siteurl), UriKind.Absolute, out var site) && Uri.TryCreate(result.Text, UriKind.Absolute, out var scanned) && site.IsBaseOf(scanned))
                 {
-                    ((StartAppPage)((App)Application.Current).MainPage).LoadPage("", result.Text, true, null, true, false, null);
+                    ((StartAppPage)Application.Current.MainPage).LoadPage("", result.Text, true, null, true, false, null);
                 }
             }
             catch (Exception ex)
@@ -216,7 +215,7 @@ namespace dorlaro
 
             Device.BeginInvokeOnMainThread(() =>
             {
-                ((StartAppPage)((App)Application.Current).MainPage).LoadPage("", url, true, search, true, true, null);
+                ((StartAppPage)Application.Current.MainPage).LoadPage("", url, true, search, true, true, null);
             });
         }
 
@@ -342,7 +341,7 @@ namespace dorlaro
         {
             if (e.NetworkAccess == NetworkAccess.Internet)
             {
-                ((StartAppPage)((App)Application.Current).MainPage).ReloadItems();
+                ((StartAppPage)Application.Current.MainPage).ReloadItems();
             }
             return e.NetworkAccess == NetworkAccess.Internet;
         }

@@ -166,13 +166,13 @@ namespace dorlaro
             //empty validation
             if (String.IsNullOrWhiteSpace(txtUser.Text))
             {
-                MessageService.Current.LongAlert(String.Format(AppResources.Login_LoginFailed_SetUser));
+                MessageService.Current.LongAlert(AppResources.Login_LoginFailed_SetUser);
                 return;
             }
 
             if (String.IsNullOrWhiteSpace(txtPassword.Text))
             {
-                MessageService.Current.LongAlert(String.Format(AppResources.Login_LoginFailed_SetPwd));
+                MessageService.Current.LongAlert(AppResources.Login_LoginFailed_SetPwd);
                 return;
             }
 
@@ -189,7 +189,7 @@ namespace dorlaro
         {
             if (e.NetworkAccess == Xamarin.Essentials.NetworkAccess.Internet)
             {
-                ((StartAppPage)((App)App.Current).MainPage).ReloadItems();
+                ((StartAppPage)App.Current.MainPage).ReloadItems();
             }
 
             return e.NetworkAccess == Xamarin.Essentials.NetworkAccess.Internet;

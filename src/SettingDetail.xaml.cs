@@ -36,7 +36,7 @@ namespace dorlaro
 			PwbApiService.Clear();
 			(sender as Picker).WidthRequest = 0;
 			(sender as Picker).WidthRequest = -1;
-			var config = AppSettings.GetConfiguration(true);
+			AppSettings.GetConfiguration(true);
 			(App.Current as App).ClearHistory();
 			Settings.Clear();
 			await DisplayAlert("App cambiata", "E'stata modificata l'app linkata, potrebbe essere necessario riavviare l'app.", "Ho capito");
@@ -93,7 +93,7 @@ namespace dorlaro
 		{
 			if (Connectivity.NetworkAccess == NetworkAccess.Internet)
 			{
-				((Xamarin.Forms.Application.Current as App).MainPage as StartAppPage).ReloadItems();
+				(Xamarin.Forms.Application.Current.MainPage as StartAppPage).ReloadItems();
 			}
 			return Connectivity.NetworkAccess != NetworkAccess.Internet;
 		}
@@ -200,7 +200,7 @@ namespace dorlaro
 				// Remove cookies from NSHttpCookieStorage
 				var storage = Foundation.NSHttpCookieStorage.SharedStorage;
                 // Do not accept any cookies
-                storage.AcceptPolicy = Foundation.NSHttpCookieAcceptPolicy.Always == 0 ? Foundation.NSHttpCookieAcceptPolicy.Always : Foundation.NSHttpCookieAcceptPolicy.Always;
+                storage.AcceptPolicy = Foundation.NSHttpCookieAcceptPolicy.Always;
 				foreach (var cookie in storage.Cookies)
 				{
 					storage.DeleteCookie(cookie);

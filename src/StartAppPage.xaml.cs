@@ -46,8 +46,7 @@ namespace dorlaro
             var preaction = item.preAction();
             if (preaction.NotAvailable)
             {
-                Page page = (Page)Activator.CreateInstance(typeof(NotAvailPageDetail));
-                Detail.Navigation.PushAsync(page);
+                Detail.Navigation.PushAsync(new NotAvailPageDetail());
                 return;
             }
             else if (preaction.Abort)
@@ -142,7 +141,7 @@ namespace dorlaro
 
         public void LoadPage(string title, string url, bool pushPage = true, string searchQuery = null, bool isWebPage = false, bool isDashboard = false, Action onFinish = null)
         {
-            Page page = (Page)Activator.CreateInstance(typeof(WebPageDetail));
+            var page = new WebPageDetail();
             
             if(AppSettings.GetConfiguration().appearence.toolbar.titleModeEnum == Appearence.Toolbar.TitleMode.Logo)
             {
@@ -150,16 +149,16 @@ namespace dorlaro
             }
 
             page.Title = title;
-            ((WebPageDetail)page).SearchQuery = searchQuery;
-            ((WebPageDetail)page).Url = url;
-            ((WebPageDetail)page).SearchTextBarCode = false;
-            ((WebPageDetail)page).OnFinish = onFinish;
+            page.SearchQuery = searchQuery;
+            page.Url = url;
+            page.SearchTextBarCode = false;
+            page.OnFinish = onFinish;
 
             if(isDashboard && !string.IsNullOrWhiteSpace(searchQuery))
             {
-                ((WebPageDetail)page).WebView.SearchQuery = searchQuery;
+                page.WebView.SearchQuery = searchQuery;
                 if(Device.RuntimePlatform == Device.iOS) {
-                    ((WebPageDetail)page).WebView.Uri = url;
+                    page.WebView.Uri = url;
                 }
             }
 
@@ -222,7 +221,7 @@ namespace dorlaro
                                 LoadPage(AppSettings.GetConfiguration().GetHome());
                             }else { 
                                 LoadPage(vm.MenuItems.First(i => i.itemType == StartAppPageMenuItem.ItemType.Home), () => {
-                                    Page page = (Page)Activator.CreateInstance(typeof(DashboardDetail));
+                                    Page page = new DashboardDetail();
                                     page.Title = res.AppResources.DashBoard_Title;
                                     Detail = page;
                                     IsPresented = false;

@@ -299,8 +299,7 @@ namespace dorlaro
         {
           await Discover(marker);
         }
-        catch (Exception ex) {
-          _ = ex;
+        catch (Exception) {
           await DisplayAlert(res.AppResources.Alert_Title, res.AppResources.Alert_AddressNotFound, "OK");
         }
         finally
@@ -363,7 +362,7 @@ namespace dorlaro
     public override bool ConnectivityChanged(ConnectivityChangedEventArgs e)
     {
       if(Connectivity.NetworkAccess == NetworkAccess.Internet)
-        ((StartAppPage)((App)App.Current).MainPage).ReloadItems();
+        ((StartAppPage)App.Current.MainPage).ReloadItems();
       return !(Connectivity.NetworkAccess == NetworkAccess.Internet);
     }
 

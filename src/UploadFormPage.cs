@@ -36,7 +36,7 @@ namespace dorlaro
             BackButton = new Button { HorizontalOptions = LayoutOptions.Start, Text = AppResources.Button_Back, WidthRequest = 150 };
             BackButton.Clicked += async (sender, args) =>
             {
-                await ((StartAppPage)((App)Xamarin.Forms.Application.Current).MainPage).Detail.Navigation.PopModalAsync();
+                await ((StartAppPage)Xamarin.Forms.Application.Current.MainPage).Detail.Navigation.PopModalAsync();
             };
             
             PickButton = new Button { HorizontalOptions = LayoutOptions.FillAndExpand, Text = AppResources.Upload_Label_Pick };
@@ -130,7 +130,7 @@ namespace dorlaro
         {
             if (Connectivity.NetworkAccess == NetworkAccess.Internet)
             {
-                ((StartAppPage)((App)Xamarin.Forms.Application.Current).MainPage).ReloadItems();
+                ((StartAppPage)Xamarin.Forms.Application.Current.MainPage).ReloadItems();
             }
             return Connectivity.NetworkAccess != NetworkAccess.Internet;
         }

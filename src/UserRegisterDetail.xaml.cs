@@ -300,7 +300,7 @@ namespace dorlaro
         {
             if (Connectivity.NetworkAccess == NetworkAccess.Internet)
             {
-                ((Application.Current as App).MainPage as StartAppPage).ReloadItems();
+                (Application.Current.MainPage as StartAppPage).ReloadItems();
             }
 
             return Connectivity.NetworkAccess != NetworkAccess.Internet;

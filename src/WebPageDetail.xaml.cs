@@ -83,15 +83,14 @@ namespace dorlaro
                 return;
             }
 
-            ((MenuItem)ToolbarItems.First(x => ((CustomToolbarItem)x).Is(ToolbarMenuButtons.ButtonsType.qrcode))).Clicked += MenuQR_Clicked;
+            ToolbarItems.First(x => ((CustomToolbarItem)x).Is(ToolbarMenuButtons.ButtonsType.qrcode)).Clicked += MenuQR_Clicked;
         }
 
         async void MenuQR_Clicked(object sender, EventArgs e)
         {
             try
             {
-                var curapp = ((dorlaro.App)dorlaro.App.Current);
-                curapp.Scanning = Device.RuntimePlatform == Device.Android;
+                ((App)App.Current).Scanning = Device.RuntimePlatform == Device.Android;
                 var scanner = new MobileBarcodeScanner();
                 var result = await scanner.Scan();
                 if (result != null && !string.IsNullOrWhiteSpace(result.Text))
@@ -140,7 +139,7 @@ namespace dorlaro
                 return;
             }
 
-            ((MenuItem)ToolbarItems.First(x => ((CustomToolbarItem)x).Is(ToolbarMenuButtons.ButtonsType.share))).Clicked += MenuShares_Clicked;
+            ToolbarItems.First(x => ((CustomToolbarItem)x).Is(ToolbarMenuButtons.ButtonsType.share)).Clicked += MenuShares_Clicked;
         }
 
         void MenuShares_Clicked(object sender, EventArgs e)
@@ -183,7 +182,7 @@ namespace dorlaro
             }
             else
             {
-                ((MenuItem)menuSearch).Clicked += MenuSearch_Clicked;
+                menuSearch.Clicked += MenuSearch_Clicked;
             }
 
             searchbar.Placeholder = AppResources.Search_PlaceHolder;
@@ -277,7 +276,7 @@ namespace dorlaro
             switch (Device.RuntimePlatform)
             {
                 case Device.iOS:
-                    ((StartAppPage)((dorlaro.App)dorlaro.App.Current).MainPage).LoadPage("", url);
+                    ((StartAppPage)App.Current.MainPage).LoadPage("", url);
                     break;
                 case Device.Android:
                     OnAction("startloading");
@@ -485,7 +484,7 @@ namespace dorlaro
             }
             if (action == "refresh")
             {
-                ((StartAppPage)((dorlaro.App)dorlaro.App.Current).MainPage).ReloadItems();
+                ((StartAppPage)App.Current.MainPage).ReloadItems();
             }
 
             if (action == "startloading")

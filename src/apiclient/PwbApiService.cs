@@ -97,8 +97,7 @@ namespace dorlaro.apiclient
             try
             {
                 Uri uri = new Uri(_SiteUrl + ApiConfig.GetConfigApi);
-                var requestTask = _Client.GetAsync(uri);
-                var response = await requestTask;
+                var response = await _Client.GetAsync(uri);
                 if (response.IsSuccessStatusCode)
                 {
                     string content = await response.Content.ReadAsStringAsync();
@@ -106,9 +105,8 @@ namespace dorlaro.apiclient
                     if (configuration != null) configuration.Check();
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                var m = ex.Message;
             }
             return configuration;
         }
@@ -119,17 +117,15 @@ namespace dorlaro.apiclient
             try
             {
                 Uri uri = new Uri(_SiteUrl + ApiConfig.GetNotificationListApi);
-                var requestTask = _Client.PostAsync(uri, null);
-                var response = await requestTask;
+                var response = await _Client.PostAsync(uri, null);
                 if (response.IsSuccessStatusCode)
                 {
                     string content = await response.Content.ReadAsStringAsync();
                     notifications = JsonConvert.DeserializeObject<NotificationList>(content);
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                var m = ex.Message;
             }
             return notifications;
         }
@@ -150,8 +146,7 @@ namespace dorlaro.apiclient
                 var configuration = dorlaro.models.AppSettings.GetConfiguration(false);
                 if (configuration.datas.GetType().GetProperty("zaldetroVersion") != null && Convert.ToInt32(configuration.datas.zaldetroVersion.Split('.')[1]) >= 57) data.Add("deviceInfo", deviceInfo);
                 var json = new StringContent(data.ToString(), Encoding.UTF8, "application/json");
-                var requestTask = _Client.PostAsync(uri, json);
-                var response = await requestTask;
+                var response = await _Client.PostAsync(uri, json);
                 if (response.IsSuccessStatusCode)
                 {
                     var content = await response.Content.ReadAsStringAsync();
@@ -174,17 +169,15 @@ namespace dorlaro.apiclient
                 var request = new JObject();
                 request.Add("email", email);
                 var json = new StringContent(request.ToString(), Encoding.UTF8, "application/json");
-                var requestTask = _Client.PostAsync(uri, json);
-                var response = await requestTask;
+                var response = await _Client.PostAsync(uri, json);
                 if (response.IsSuccessStatusCode)
                 {
                     var content = await response.Content.ReadAsStringAsync();
                     ret = JsonConvert.DeserializeObject<bool>(content);
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                var m = ex.Message;
             }
             return ret;
         }
@@ -201,17 +194,15 @@ namespace dorlaro.apiclient
                 request.Add("token", token);
                 request.Add("idcontent", idcontenuto);
                 var json = new StringContent(request.ToString(), Encoding.UTF8, "application/json");
-                var requestTask = _Client.PostAsync(uri, json);
-                var response = await requestTask;
+                var response = await _Client.PostAsync(uri, json);
                 if (response.IsSuccessStatusCode)
                 {
                     var content = await response.Content.ReadAsStringAsync();
                     ret = JsonConvert.DeserializeObject<bool>(content);
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                var m = ex.Message;
             }
             return ret;
         }
@@ -226,17 +217,15 @@ namespace dorlaro.apiclient
                 try
                 {
                     Uri uri = new Uri(_SiteUrl + ApiConfig.CMSNews);
-                    var requestTask = _Client.PostAsync(uri, null);
-                    var response = await requestTask;
+                    var response = await _Client.PostAsync(uri, null);
                     if (response.IsSuccessStatusCode)
                     {
                         string content = await response.Content.ReadAsStringAsync();
                         notifications = JsonConvert.DeserializeObject<NotificationList>(content);
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-                    var m = ex.Message;
                 }
             }
             return notifications;
@@ -257,8 +246,7 @@ namespace dorlaro.apiclient
                 request.Add("u", ret.User.a);
                 request.Add("p", ret.User.b);
                 var json = new StringContent(request.ToString(), Encoding.UTF8, "application/json");
-                var requestTask = _Client.PostAsync(uri, json);
-                var response = await requestTask;
+                var response = await _Client.PostAsync(uri, json);
                 if (response.IsSuccessStatusCode)
                 {
                     var content = await response.Content.ReadAsStringAsync();
@@ -289,8 +277,7 @@ namespace dorlaro.apiclient
                 req.Add("cfpi", AutoAccessService.Current.Encrypt(request.CFPiva, false));
 
                 var json = new StringContent(req.ToString(), Encoding.UTF8, "application/json");
-                var requestTask = _Client.PostAsync(uri, json);
-                var response = await requestTask;
+                var response = await _Client.PostAsync(uri, json);
                 if (response.IsSuccessStatusCode)
                 {
                     var content = await response.Content.ReadAsStringAsync();
@@ -320,8 +307,7 @@ namespace dorlaro.apiclient
                 var fileContent = new ByteArrayContent(bytes);
                 content.Add(fileContent, $"file_{id}", fileName);
 
-                var requestTask = _Client.PostAsync(uri, content);
-                var response = await requestTask;
+                var response = await _Client.PostAsync(uri, content);
                 if (response.IsSuccessStatusCode)
                 {
                     string json = await response.Content.ReadAsStringAsync();
@@ -344,14 +330,12 @@ namespace dorlaro.apiclient
             {
 
                 Uri uri = new Uri(_SiteUrl + ApiConfig.UploadFile + id);
-                var bytes = fileByteArray;
 
                 var content = new MultipartFormDataContent();
-                var fileContent = new ByteArrayContent(bytes);
+                var fileContent = new ByteArrayContent(fileByteArray);
                 content.Add(fileContent, $"file_{id}", fileName);
 
-                var requestTask = _Client.PostAsync(uri, content);
-                var response = await requestTask;
+                var response = await _Client.PostAsync(uri, content);
                 if (response.IsSuccessStatusCode)
                 {
                     string json = await response.Content.ReadAsStringAsync();
@@ -382,8 +366,7 @@ namespace dorlaro.apiclient
                 var request = new HttpRequestMessage(HttpMethod.Post, uri) { Content = json };
                 request.Headers.Add("tkn", AutoAccessService.Current.Encrypt("YOUR_ADMIN_TOKEN", false));
                 request.Headers.Add("auth", AutoAccessService.Current.Encrypt("YOUR_ADMIN_AUTH", false));
-                var requestTask = _Client.SendAsync(request);
-                var response = await requestTask;
+                var response = await _Client.SendAsync(request);
                 if (response.IsSuccessStatusCode)
                 {
                     string content = await response.Content.ReadAsStringAsync();

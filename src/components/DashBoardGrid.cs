@@ -42,7 +42,7 @@ namespace dorlaro.components
                 
                 DashboardMenuButton b = new DashboardMenuButton().SetAction(conf, item);
 				this.Children.Add(b, col++, row);
-				if (col == 2)
+				if (col == DashboardMetrics.Columns)
 				{
 					col = 0;
 					row++;

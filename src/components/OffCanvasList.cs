@@ -8,8 +8,7 @@ namespace dorlaro.components
     {
         public OffCanvasList()
         {
-            OffCanvasListLayout body = new OffCanvasListLayout();
-            this.View = body;
+            this.View = new OffCanvasListLayout();
         }
     }
 
@@ -18,13 +17,12 @@ namespace dorlaro.components
         internal abstract void CustomizeSize(OffCanvasLayout grid);
         public OffCanvasLayout()
         {
-            OffCanvasLayout body = this;
-            this.CustomizeSize(body);
+            this.CustomizeSize(this);
 
-            body.Orientation = StackOrientation.Horizontal;
-            body.HorizontalOptions = LayoutOptions.FillAndExpand;
+            this.Orientation = StackOrientation.Horizontal;
+            this.HorizontalOptions = LayoutOptions.FillAndExpand;
 
-            body.SetBinding(BackgroundColorProperty, "BackGroundColor");
+            this.SetBinding(BackgroundColorProperty, "BackGroundColor");
            
 
             Image img = new Image();

@@ -11,21 +11,18 @@ namespace dorlaro.components
 
         public PanelLabelText() : base()
         {
-            var label = new Label
+            this.PanelLabel = new Label
             {
                 HorizontalOptions = LayoutOptions.FillAndExpand,
             };
-            this.PanelLabel = label;
-            var entry = new Entry { HorizontalOptions = LayoutOptions.FillAndExpand };
-            this.PanelEntry = entry;
-            var panel = new StackLayout
+            this.PanelEntry = new Entry { HorizontalOptions = LayoutOptions.FillAndExpand };
+            this.Panel = new StackLayout
             {
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 Orientation = StackOrientation.Vertical
             };
-            panel.Children.Add(PanelLabel);
-            panel.Children.Add(PanelEntry);
-            this.Panel = panel;
+            Panel.Children.Add(PanelLabel);
+            Panel.Children.Add(PanelEntry);
             this.Content = Panel;
         }
 

@@ -208,7 +208,7 @@ namespace dorlaro.components
 
         void Tap_Tapped(object sender, EventArgs e)
         {
-            ((StartAppPage)((App)Application.Current).MainPage).LoadPage("", Link);
+            ((StartAppPage)Application.Current.MainPage).LoadPage("", Link);
         }
     }
 

@@ -133,10 +133,10 @@ namespace dorlaro.services
 
             // The web page may be the NavigationPage's current page or the detail itself.
             // Otherwise nothing is refreshed.
-            if (((StartAppPage)((App)Application.Current).MainPage).Detail is NavigationPage && ((NavigationPage)((StartAppPage)((App)Application.Current).MainPage).Detail).CurrentPage is WebPageDetail)
-                webDetailPage =  (WebPageDetail)((NavigationPage)((StartAppPage)((App)Application.Current).MainPage).Detail).CurrentPage;
-            else if (((StartAppPage)((App)Application.Current).MainPage).Detail is WebPageDetail)
-                webDetailPage = (WebPageDetail)((StartAppPage)((App)Application.Current).MainPage).Detail;
+            if (((StartAppPage)Application.Current.MainPage).Detail is NavigationPage && ((NavigationPage)((StartAppPage)Application.Current.MainPage).Detail).CurrentPage is WebPageDetail)
+                webDetailPage =  (WebPageDetail)((NavigationPage)((StartAppPage)Application.Current.MainPage).Detail).CurrentPage;
+            else if (((StartAppPage)Application.Current.MainPage).Detail is WebPageDetail)
+                webDetailPage = (WebPageDetail)((StartAppPage)Application.Current.MainPage).Detail;
 
             if(webDetailPage != null)
                 webDetailPage.RefreshApp();
