@@ -145,8 +145,8 @@ namespace dorlaro
         void MenuShares_Clicked(object sender, EventArgs e)
         {
 
-            IShare _share = Plugin.Share.CrossShare.Current;
-            ShareMessage ShareMessage = new ShareMessage()
+            IShare share = Plugin.Share.CrossShare.Current;
+            ShareMessage shareMessage = new ShareMessage()
             {
                 Title = AppSettings.GetConfiguration(false).datas.siteName + " - " + Title,
                 Text = AppSettings.GetConfiguration(false).datas.siteName + " - " + Title,
@@ -160,7 +160,7 @@ namespace dorlaro
                 options.PopoverAnchorRectangle = new ShareRectangle(0, 0, 0, 0);
             }
 
-            _share.Share(ShareMessage, options);
+            share.Share(shareMessage, options);
         }
 
         void BindSearchBar()
