@@ -196,8 +196,7 @@ namespace dorlaro
                 ((App)Application.Current).Scanning = Device.RuntimePlatform == Device.Android;
                 var scanner = new ZXing.Mobile.MobileBarcodeScanner();
                 var result = await scanner.Scan();
-                AppConfig appconfig = new AppConfig();
-                if (result != null && !string.IsNullOrWhiteSpace(result.Text) && Uri.TryCreate(appconfig.GetValue(AppConfig.Keys.siteurl), UriKind.Absolute, out var site) && Uri.TryCreate(result.Text, UriKind.Absolute, out var scanned) && site.IsBaseOf(scanned))
+                if (result != null && !string.IsNullOrWhiteSpace(result.Text) && Utils.IsSiteUrl(result.Text))
                 {
                     ((StartAppPage)Application.Current.MainPage).LoadPage("", result.Text, true, null, true, false, null);
                 }

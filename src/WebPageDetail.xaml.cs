@@ -95,7 +95,7 @@ namespace dorlaro
                 var result = await scanner.Scan();
                 if (result != null && !string.IsNullOrWhiteSpace(result.Text))
                 {
-                    if (Uri.TryCreate(new AppConfig().GetValue(AppConfig.Keys.siteurl, ""), UriKind.Absolute, out var site) && Uri.TryCreate(result.Text, UriKind.Absolute, out var scanned) && site.IsBaseOf(scanned))
+                    if (Utils.IsSiteUrl(result.Text))
                     {
                         ChangePage(result.Text);
 

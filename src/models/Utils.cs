@@ -21,6 +21,16 @@ namespace dorlaro.models
         }
 
         /// <summary>
+        /// True when the address lies on the site: the site's scheme, host and port, under its
+        /// path.
+        /// </summary>
+        public static bool IsSiteUrl(string url)
+        {
+            return Uri.TryCreate(new AppConfig().GetValue(AppConfig.Keys.siteurl, ""), UriKind.Absolute, out var site)
+                && Uri.TryCreate(url, UriKind.Absolute, out var address) && site.IsBaseOf(address);
+        }
+
+        /// <summary>
         /// True when the address carries the pwbapp marker, which asks for the app's own viewer.
         /// </summary>
         public static bool HasPwbApp(string url)
